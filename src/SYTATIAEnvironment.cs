@@ -163,7 +163,7 @@ namespace ZaltaDor
                     }
 
                     //POST通信
-                    byte[] responseBytes = await wc.UploadValuesTaskAsync("https://software-vendor.example/environment/regist.php", tr).ConfigureAwait(false);
+                    byte[] responseBytes = await wc.UploadValuesTaskAsync(RegistUrl, tr).ConfigureAwait(false);
 
                     //レスポンス文字列
                     responseString = System.Text.Encoding.UTF8.GetString(responseBytes);
@@ -185,6 +185,12 @@ namespace ZaltaDor
 
             return errorMessage.ToString();
         }
+
+        /// <summary>
+        /// 環境情報の送信先URL
+        /// 送信先を変更する場合は設定すること
+        /// </summary>
+        public static string RegistUrl = "https://software-vendor.example/environment/regist.php";
 
         /// <summary>
         /// アンインストールを行うかどうかの状態

@@ -1,0 +1,122 @@
+using log4net.Appender;
+using log4net.Config;
+using log4net.Layout;
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+
+// The library keeps static settings (SYTATIAMsg.WriteLogFile, log4net), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZaltaDor.Tests
+{
+    /// <summary>
+    /// Shared helpers: a temp folder, a log4net file log, and an answer to the dialog a call opens.
+    /// </summary>
+    internal static class TestSupport
+    {
+        public static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ZaltaDorTests", Guid.NewGuid().ToString("N"))).FullName;
+
+        public static readonly string LogFile = Path.Combine(Dir, "logs", "test.log");
+
+        static TestSupport()
+        {
+            FileAppender appender = new FileAppender { File = LogFile, AppendToFile = true, Layout = new PatternLayout("%level %message%newline") };
+            appender.ActivateOptions();
+            BasicConfigurator.Configure(appender);
+        }
+
+        public static string PathOf(string name)
+        {
+            return Path.Combine(Dir, name);
+        }
+
+        /// <summary>The log lines written while the action ran.</summary>
+        public static string LogOf(Action action)
+        {
+            long start = LogText().Length;
+            action();
+            return LogText().Substring((int)start);
+        }
+
+        private static string LogText()
+        {
+            using (FileStream stream = new FileStream(LogFile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        /// <summary>
+        /// Awaits action from a form's message loop, as a Windows Forms program calls the library.
+        /// </summary>
+        public static void InMessageLoop(Func<Form, Task> action)
+        {
+            ExceptionDispatchInfo error = null;
+            using (Form host = new Form())
+            {
+                host.Shown += async (sender, e) =>
+                {
+                    try
+                    {
+                        await action(host);
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ExceptionDispatchInfo.Capture(ex);
+                    }
+                    host.Close();
+                };
+                Application.Run(host);
+            }
+            error?.Throw();
+        }
+
+        /// <summary>
+        /// Runs show; once a dialog is open, presses its button that gives answer and returns the
+        /// dialog's text (the message box body) through text.
+        /// </summary>
+        public static T Answer<T>(Func<T> show, DialogResult answer, out string text)
+        {
+            string seen = null;
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal);
+                    if (dialog == null)
+                    {
+                        return;
+                    }
+                    timer.Stop();
+                    // Mono's message box draws its body itself and keeps it in msgbox_text.
+                    seen = dialog.Text + "\n" + dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog);
+                    Button button = AllControls(dialog).OfType<Button>().FirstOrDefault(b => b.DialogResult == answer);
+                    if (button != null)
+                    {
+                        button.PerformClick();
+                    }
+                    else
+                    {
+                        dialog.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+                T result = show();
+                text = seen;
+                return result;
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => AllControls(child).Prepend(child));
+        }
+    }
+}
