@@ -7,11 +7,6 @@ namespace ZaltaDor.GUI
     /// </summary>
     public class DisplayControl_ComboBox : UserControl
     {
-        /// <summary>
-        /// 必要なデザイナー変数
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
         private Label label;
         private ComboBox comboBox;
 
@@ -39,19 +34,6 @@ namespace ZaltaDor.GUI
         {
             get { return label.Text; }
             set { label.Text = value; }
-        }
-
-        /// <summary>
-        /// 使用中のリソースをすべてクリーンアップ
-        /// </summary>
-        /// <param name="disposing">マネージド リソースを破棄する場合はtrue</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace ZaltaDor.Tests
                     string userId = SYTATIAEnvironment.CreateUserId();
                     string completed = null;
                     string result = null;
-                    TestSupport.InMessageLoop(async form => result = await SYTATIAEnvironment.SendEnvironmentData(typeof(SYTATIAEnvironment).Assembly, "auth-key", "例外の内容", "LICENSE-123", "user@example.com", userId, onCompleted: message => completed = message));
+                    TestSupport.InMessageLoop(async () => result = await SYTATIAEnvironment.SendEnvironmentData(typeof(SYTATIAEnvironment).Assembly, "auth-key", "例外の内容", "LICENSE-123", "user@example.com", userId, onCompleted: message => completed = message));
 
                     Assert.Equal("", result);
                     Assert.Equal("", completed);
@@ -47,7 +47,7 @@ namespace ZaltaDor.Tests
             // Nothing listens on the port any more.
             string failed = null;
             string error = null;
-            TestSupport.InMessageLoop(async form => error = await SYTATIAEnvironment.SendEnvironmentData(typeof(SYTATIAEnvironment).Assembly, "auth-key", onCompleted: message => failed = message));
+            TestSupport.InMessageLoop(async () => error = await SYTATIAEnvironment.SendEnvironmentData(typeof(SYTATIAEnvironment).Assembly, "auth-key", onCompleted: message => failed = message));
             Assert.StartsWith("[エラー]環境情報取得失敗", error);
             Assert.Equal(error, failed);
         }

@@ -10,33 +10,36 @@ namespace ZaltaDor.Tests
         [Fact]
         public void ShowPrintPreviewDialogRendersTheCallersPages()
         {
-            SYTATIAPrint print = new SYTATIAPrint();
-            int pages = 0;
-            print.pd.PrintPage += (sender, e) =>
+            TestSupport.OnUiThread(() =>
             {
-                pages++;
-                e.Graphics.DrawString("印刷テスト", SystemFonts.DefaultFont, Brushes.Black, 100, 100);
-            };
-
-            int ticks = 0;
-            using (Form owner = new Form())
-            using (Timer timer = new Timer { Interval = 200 })
-            {
-                // Closes the preview once it has rendered the page (or after ten seconds).
-                timer.Tick += (sender, e) =>
+                SYTATIAPrint print = new SYTATIAPrint();
+                int pages = 0;
+                print.pd.PrintPage += (sender, e) =>
                 {
-                    Form preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
-                    if (preview != null && (pages > 0 || ++ticks > 50))
-                    {
-                        timer.Stop();
-                        preview.Close();
-                    }
+                    pages++;
+                    e.Graphics.DrawString("印刷テスト", SystemFonts.DefaultFont, Brushes.Black, 100, 100);
                 };
-                timer.Start();
-                print.ShowPrintPreviewDialog(owner);
-            }
 
-            Assert.Equal(1, pages);
+                int ticks = 0;
+                using (Form owner = new Form())
+                using (Timer timer = new Timer { Interval = 200 })
+                {
+                    // Closes the preview once it has rendered the page (or after ten seconds).
+                    timer.Tick += (sender, e) =>
+                    {
+                        Form preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
+                        if (preview != null && (pages > 0 || ++ticks > 50))
+                        {
+                            timer.Stop();
+                            preview.Close();
+                        }
+                    };
+                    timer.Start();
+                    print.ShowPrintPreviewDialog(owner);
+                }
+
+                Assert.Equal(1, pages);
+            });
         }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -54,64 +55,113 @@ namespace ZaltaDor.Tests
         }
 
         /// <summary>
-        /// Awaits action from a form's message loop, as a Windows Forms program calls the library.
+        /// Mono's Windows Forms wants one UI thread, as a program has: every test that touches a
+        /// control runs its body here.
         /// </summary>
-        public static void InMessageLoop(Func<Form, Task> action)
+        private static readonly Control UiThread = StartUiThread();
+
+        private static Control StartUiThread()
+        {
+            Control control = null;
+            using (ManualResetEventSlim ready = new ManualResetEventSlim())
+            {
+                Thread thread = new Thread(() =>
+                {
+                    control = new Control();
+                    control.CreateControl();
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.Wait();
+            }
+            return control;
+        }
+
+        public static void OnUiThread(Action action)
         {
             ExceptionDispatchInfo error = null;
-            using (Form host = new Form())
+            UiThread.Invoke(new Action(() =>
             {
-                host.Shown += async (sender, e) =>
+                try
                 {
-                    try
-                    {
-                        await action(host);
-                    }
-                    catch (Exception ex)
-                    {
-                        error = ExceptionDispatchInfo.Capture(ex);
-                    }
-                    host.Close();
-                };
-                Application.Run(host);
-            }
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    error = ExceptionDispatchInfo.Capture(ex);
+                }
+            }));
             error?.Throw();
         }
 
         /// <summary>
-        /// Runs show; once a dialog is open, presses its button that gives answer and returns the
+        /// Awaits action from a form's message loop, as a Windows Forms program calls the library.
+        /// </summary>
+        public static void InMessageLoop(Func<Task> action)
+        {
+            ExceptionDispatchInfo error = null;
+            OnUiThread(() =>
+            {
+                using (Form host = new Form())
+                {
+                    host.Shown += async (sender, e) =>
+                    {
+                        try
+                        {
+                            await action();
+                        }
+                        catch (Exception ex)
+                        {
+                            error = ExceptionDispatchInfo.Capture(ex);
+                        }
+                        host.Close();
+                    };
+                    host.ShowDialog();
+                }
+            });
+            error?.Throw();
+        }
+
+        /// <summary>
+        /// Runs show on the UI thread; once a dialog is open, presses its button that gives answer and returns the
         /// dialog's text (the message box body) through text.
         /// </summary>
         public static T Answer<T>(Func<T> show, DialogResult answer, out string text)
         {
             string seen = null;
-            using (Timer timer = new Timer { Interval = 200 })
+            T result = default(T);
+            OnUiThread(() =>
             {
-                timer.Tick += (sender, e) =>
+                using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
                 {
-                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal);
-                    if (dialog == null)
+                    timer.Tick += (sender, e) =>
                     {
-                        return;
-                    }
-                    timer.Stop();
-                    // Mono's message box draws its body itself and keeps it in msgbox_text.
-                    seen = dialog.Text + "\n" + dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog);
-                    Button button = AllControls(dialog).OfType<Button>().FirstOrDefault(b => b.DialogResult == answer);
-                    if (button != null)
-                    {
-                        button.PerformClick();
-                    }
-                    else
-                    {
-                        dialog.DialogResult = answer;
-                    }
-                };
-                timer.Start();
-                T result = show();
-                text = seen;
-                return result;
-            }
+                        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal);
+                        if (dialog == null)
+                        {
+                            return;
+                        }
+                        timer.Stop();
+                        // Mono's message box draws its body itself and keeps it in msgbox_text.
+                        seen = dialog.Text + "\n" + dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog);
+                        Button button = AllControls(dialog).OfType<Button>().FirstOrDefault(b => b.DialogResult == answer);
+                        if (button != null)
+                        {
+                            button.PerformClick();
+                        }
+                        else
+                        {
+                            dialog.DialogResult = answer;
+                        }
+                    };
+                    timer.Start();
+                    result = show();
+                }
+            });
+            text = seen;
+            return result;
         }
 
         private static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
