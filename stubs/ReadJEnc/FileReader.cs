@@ -29,27 +29,22 @@ namespace Hnx8.ReadJEnc
         /// <returns>判定した文字コード</returns>
         public CharCode Read(FileInfo file)
         {
-            byte[] bytes = new byte[file.Length];
-            int length = 0;
-            while (length < bytes.Length)
+            byte[] bytes;
+            using (MemoryStream memory = new MemoryStream())
             {
-                int read = stream.Read(bytes, length, bytes.Length - length);
-                if (read == 0)
-                {
-                    break;
-                }
-                length += read;
+                stream.CopyTo(memory);
+                bytes = memory.ToArray();
             }
 
-            if (StartsWith(bytes, length, 0xEF, 0xBB, 0xBF))
+            if (StartsWith(bytes, 0xEF, 0xBB, 0xBF))
             {
                 return new CharCode(new UTF8Encoding(true));
             }
-            if (StartsWith(bytes, length, 0xFF, 0xFE))
+            if (StartsWith(bytes, 0xFF, 0xFE))
             {
                 return new CharCode(Encoding.Unicode);
             }
-            if (StartsWith(bytes, length, 0xFE, 0xFF))
+            if (StartsWith(bytes, 0xFE, 0xFF))
             {
                 return new CharCode(Encoding.BigEndianUnicode);
             }
@@ -57,7 +52,7 @@ namespace Hnx8.ReadJEnc
             try
             {
                 // 不正なバイト列で例外を投げるUTF-8として読めるか
-                new UTF8Encoding(false, true).GetString(bytes, 0, length);
+                new UTF8Encoding(false, true).GetString(bytes);
                 return new CharCode(new UTF8Encoding(false));
             }
             catch (DecoderFallbackException)
@@ -77,9 +72,9 @@ namespace Hnx8.ReadJEnc
         /// <summary>
         /// バイト列が指定のBOMで始まるか
         /// </summary>
-        private static bool StartsWith(byte[] bytes, int length, params byte[] bom)
+        private static bool StartsWith(byte[] bytes, params byte[] bom)
         {
-            if (length < bom.Length)
+            if (bytes.Length < bom.Length)
             {
                 return false;
             }

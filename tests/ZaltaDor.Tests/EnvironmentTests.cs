@@ -1,9 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Xunit;
 
 namespace ZaltaDor.Tests
@@ -13,36 +9,28 @@ namespace ZaltaDor.Tests
         [Fact]
         public void SendEnvironmentDataPostsTheFormToTheSetUrl()
         {
-            int port = FreePort();
+            int port = TestSupport.FreePort();
             string received = TestSupport.PathOf("received.txt");
             string script = Path.Combine(RepositoryRoot(), "stubs", "environment", "regist.py");
-            using (Process server = Process.Start(new ProcessStartInfo("python3", $"\"{script}\" {port} \"{received}\"") { UseShellExecute = false }))
+            TestSupport.WhileServing("python3", $"\"{script}\" {port} \"{received}\"", port, () =>
             {
-                try
-                {
-                    WaitForPort(port);
-                    SYTATIAEnvironment.RegistUrl = $"http://127.0.0.1:{port}/environment/regist.php";
-                    string userId = SYTATIAEnvironment.CreateUserId();
-                    string completed = null;
-                    string result = null;
-                    TestSupport.InMessageLoop(async () => result = await SYTATIAEnvironment.SendEnvironmentData(typeof(SYTATIAEnvironment).Assembly, "auth-key", "例外の内容", "LICENSE-123", "user@example.com", userId, onCompleted: message => completed = message));
+                SYTATIAEnvironment.RegistUrl = $"http://127.0.0.1:{port}/environment/regist.php";
+                string userId = SYTATIAEnvironment.CreateUserId();
+                string completed = null;
+                string result = null;
+                TestSupport.InMessageLoop(async () => result = await SYTATIAEnvironment.SendEnvironmentData(typeof(SYTATIAEnvironment).Assembly, "auth-key", "例外の内容", "LICENSE-123", "user@example.com", userId, onCompleted: message => completed = message));
 
-                    Assert.Equal("", result);
-                    Assert.Equal("", completed);
-                    string fields = File.ReadAllText(received);
-                    Assert.Contains("\"AUTH_KEY\": \"auth-key\"", fields);
-                    Assert.Contains("\"APP_NAME\": \"ZaltaDor\"", fields);
-                    Assert.Contains("\"FORMAT_VERSION\": \"6\"", fields);
-                    Assert.Contains($"\"USER_ID\": \"{userId}\"", fields);
-                    Assert.Contains("\"VERSION\": \"" + typeof(SYTATIAEnvironment).Assembly.GetName().Version, fields);
-                    Assert.Equal("LICENSE-123", SYTATIAEncrypt.DecryptString(Field(fields, "LICENSE_KEY")));
-                    Assert.Equal("例外の内容", SYTATIAEncrypt.DecryptString(Field(fields, "EXCEPTION_MESSAGE")));
-                }
-                finally
-                {
-                    server.Kill();
-                }
-            }
+                Assert.Equal("", result);
+                Assert.Equal("", completed);
+                string fields = File.ReadAllText(received);
+                Assert.Contains("\"AUTH_KEY\": \"auth-key\"", fields);
+                Assert.Contains("\"APP_NAME\": \"ZaltaDor\"", fields);
+                Assert.Contains("\"FORMAT_VERSION\": \"6\"", fields);
+                Assert.Contains($"\"USER_ID\": \"{userId}\"", fields);
+                Assert.Contains("\"VERSION\": \"" + typeof(SYTATIAEnvironment).Assembly.GetName().Version, fields);
+                Assert.Equal("LICENSE-123", SYTATIAEncrypt.DecryptString(Field(fields, "LICENSE_KEY")));
+                Assert.Equal("例外の内容", SYTATIAEncrypt.DecryptString(Field(fields, "EXCEPTION_MESSAGE")));
+            });
 
             // Nothing listens on the port any more.
             string failed = null;
@@ -56,34 +44,7 @@ namespace ZaltaDor.Tests
         {
             string start = $"\"{name}\": \"";
             int from = json.IndexOf(start) + start.Length;
-            return json.Substring(from, json.IndexOf('"', from) - from).Replace("\\/", "/");
-        }
-
-        internal static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        internal static void WaitForPort(int port)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                    {
-                        return;
-                    }
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
+            return json.Substring(from, json.IndexOf('"', from) - from);
         }
 
         private static string RepositoryRoot()

@@ -16,7 +16,7 @@ namespace ZaltaDor.Tests
 
         public HttpTests()
         {
-            url = $"http://127.0.0.1:{EnvironmentTests.FreePort()}/";
+            url = $"http://127.0.0.1:{TestSupport.FreePort()}/";
             listener.Prefixes.Add(url);
             listener.Start();
             Task.Run(Serve);

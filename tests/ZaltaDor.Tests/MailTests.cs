@@ -1,9 +1,7 @@
 using MimeKit;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace ZaltaDor.Tests
@@ -17,24 +15,12 @@ namespace ZaltaDor.Tests
             string second = TestSupport.PathOf("attach2.csv");
             File.WriteAllText(first, "一つ目");
             File.WriteAllText(second, "a,b");
-            int port = EnvironmentTests.FreePort();
+            int port = TestSupport.FreePort();
             SYTATIAMailData data = new SYTATIAMailData("127.0.0.1", port, "from@example.com", "送信者", "to1@example.com,to2@example.com", "cc@example.com", "bcc@example.com", "件名です", "本文です", first + ";" + second);
 
             // Debian's aiosmtpd stores each message in a maildir, with the envelope recipients in X-RcptTo.
             string maildir = TestSupport.PathOf("maildir");
-            using (Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m aiosmtpd -n -l 127.0.0.1:{port} -c aiosmtpd.handlers.Mailbox \"{maildir}\"") { UseShellExecute = false }))
-            {
-                try
-                {
-                    EnvironmentTests.WaitForPort(port);
-                    Assert.True(new SYTATIAMailTool().mailSend(data));
-                }
-                finally
-                {
-                    server.Kill();
-                    server.WaitForExit();
-                }
-            }
+            TestSupport.WhileServing("/usr/bin/python3", $"-m aiosmtpd -n -l 127.0.0.1:{port} -c aiosmtpd.handlers.Mailbox \"{maildir}\"", port, () => Assert.True(new SYTATIAMailTool().mailSend(data)));
 
             MimeMessage message = MimeMessage.Load(Assert.Single(Directory.GetFiles(Path.Combine(maildir, "new"))));
             Assert.Equal("from@example.com", message.From.Mailboxes.Single().Address);

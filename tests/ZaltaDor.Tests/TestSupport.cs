@@ -2,8 +2,11 @@ using log4net.Appender;
 using log4net.Config;
 using log4net.Layout;
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -35,6 +38,46 @@ namespace ZaltaDor.Tests
         public static string PathOf(string name)
         {
             return Path.Combine(Dir, name);
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Starts a server program, runs action once its port answers, then stops it.</summary>
+        public static void WhileServing(string program, string arguments, int port, Action action)
+        {
+            using (Process server = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
+            {
+                try
+                {
+                    for (int i = 0; i < 100; i++)
+                    {
+                        try
+                        {
+                            using (new TcpClient("127.0.0.1", port))
+                            {
+                                break;
+                            }
+                        }
+                        catch (SocketException)
+                        {
+                            Thread.Sleep(100);
+                        }
+                    }
+                    action();
+                }
+                finally
+                {
+                    server.Kill();
+                    server.WaitForExit();
+                }
+            }
         }
 
         /// <summary>The log lines written while the action ran.</summary>
