@@ -47,6 +47,7 @@ namespace ZaltaDor.GUI
             // 
             // label
             // 
+            this.label.AutoSize = true;
             this.label.Location = new System.Drawing.Point(3, 6);
             this.label.Name = "label";
             this.label.Size = new System.Drawing.Size(100, 12);

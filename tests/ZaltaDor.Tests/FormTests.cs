@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -102,6 +103,11 @@ namespace ZaltaDor.Tests
                 DisplayControl_ComboBox combo = new DisplayControl_ComboBox { DisplayLabelText = "区分", ComboBoxText = "一般" };
                 DisplayControl_Numeric numeric = new DisplayControl_Numeric { DisplayLabelText = "数量" };
                 Assert.True(JSKGUITool.CheckRequiredInput(text, combo, numeric));
+                foreach (Control control in new Control[] { text, combo, numeric })
+                {
+                    Label label = control.Controls.OfType<Label>().Single();
+                    Assert.True(label.Height >= label.PreferredHeight, "ラベルの高さが文字に足りません");
+                }
 
                 string message;
                 combo.ComboBoxText = " ";
