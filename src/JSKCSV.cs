@@ -61,6 +61,7 @@ namespace ZaltaDor
 
                 //ヘッダ行を読み込む
                 List<string> csvHeaders = new List<string>();
+                bool dataFirstLine = (autoHeader == true || dtHeader != null);  //先頭行がデータ行かどうか
                 if (autoHeader == false && dtHeader == null)
                 {
                     foreach (string column in csvData[0])
@@ -122,7 +123,7 @@ namespace ZaltaDor
                     if (headerLine == true)
                     {
                         headerLine = false;
-                        if (headerRecordInRow == true)
+                        if (headerRecordInRow == true || dataFirstLine == true)
                         {
                             dt.Rows.Add(newRow);
                         }

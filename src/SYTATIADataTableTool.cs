@@ -137,13 +137,13 @@ namespace ZaltaDor
             string fieldStr = "";
             foreach (DataColumn col in dtCSV.Columns)
             {
-                fieldStr += col.ColumnName;
+                fieldStr += (fieldStr == "" ? "" : ",") + col.ColumnName;
             }
 
             string fieldStr2 = "";
             foreach (DataColumn col in dtField.Columns)
             {
-                fieldStr2 += col.ColumnName;
+                fieldStr2 += (fieldStr2 == "" ? "" : ",") + col.ColumnName;
             }
 
             if (fieldStr != fieldStr2)
@@ -164,12 +164,15 @@ namespace ZaltaDor
         public static DataTable SortDataTable(DataTable dt, string fieldName)
         {
             bool success = false;
+            DataTable sorted = null;    //ソートした結果
 
             //数値型としてソートを試み、失敗したらnullを返す
             try
             {
                 dt.Columns.Add("__DUMMY_DATA_TABLE_SORT_KEY________", typeof(int), "Convert(" + fieldName + ", 'System.Int32')");
                 dt.DefaultView.Sort = "__DUMMY_DATA_TABLE_SORT_KEY________ ASC";
+                sorted = dt.DefaultView.ToTable();
+                sorted.Columns.Remove("__DUMMY_DATA_TABLE_SORT_KEY________");
 
                 success = true;
             }
@@ -196,7 +199,7 @@ namespace ZaltaDor
             }
             else
             {
-                return dt;
+                return sorted;
             }
         }
 

@@ -176,9 +176,11 @@ namespace ZaltaDor
 
             using (var fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
-                // GDI+ may keep reading the stream after FromStream, so the Bitmap can fail later
-                // once the stream is closed.
-                bmp = (Bitmap)Image.FromStream(fs);
+                // GDI+ may keep reading the stream after FromStream, so the Bitmap reads a copy in memory
+                // that stays open with it.
+                var ms = new System.IO.MemoryStream();
+                fs.CopyTo(ms);
+                bmp = (Bitmap)Image.FromStream(ms);
                 fs.Close();
                 fs.Dispose();
             }

@@ -65,6 +65,7 @@ namespace ZaltaDor
             }
 
             preview.ShowDialog();
+            preview.Dispose();
         }
 
         /// <summary>

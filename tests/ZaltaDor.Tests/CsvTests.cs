@@ -56,7 +56,7 @@ namespace ZaltaDor.Tests
             Assert.Equal(new[] { new[] { "1", "2" } }, Rows(duplicate));
 
             string headerless = Write("noheader.csv", "1,2\r\n3,4\r\n");
-            DataTable auto = JSKCSV.ConvertCsvToDataTable(headerless, Utf8, autoHeader: true, headerRecordInRow: true);
+            DataTable auto = JSKCSV.ConvertCsvToDataTable(headerless, Utf8, autoHeader: true);
             Assert.Equal(new[] { "列1", "列2" }, auto.Columns.Cast<DataColumn>().Select(column => column.ColumnName));
             Assert.Equal(new[] { new[] { "1", "2" }, new[] { "3", "4" } }, Rows(auto));
 
@@ -65,7 +65,7 @@ namespace ZaltaDor.Tests
             header.Columns.Add("Y").Caption = "数量";
             DataTable named = JSKCSV.ConvertCsvToDataTable(headerless, Utf8, dtHeader: header);
             Assert.Equal(new[] { "コード", "数量" }, named.Columns.Cast<DataColumn>().Select(column => column.ColumnName));
-            Assert.Equal(new[] { new[] { "3", "4" } }, Rows(named));
+            Assert.Equal(new[] { new[] { "1", "2" }, new[] { "3", "4" } }, Rows(named));
 
             DataTable headerOnly = JSKCSV.ConvertCsvToDataTable(Write("big.csv", "A,B\r\n1,2\r\n"), Utf8, readHeaderOnly: true);
             Assert.Equal(2, headerOnly.Columns.Count);
@@ -129,8 +129,8 @@ namespace ZaltaDor.Tests
             Assert.True(SYTATIADataTableTool.CheckDistinctDataTable(Table(), "C"));
 
             DataTable numbers = Table();
-            Assert.Same(numbers, SYTATIADataTableTool.SortDataTable(numbers, "A"));
-            Assert.Equal(3, numbers.Columns.Count);
+            Assert.Equal(new[] { new[] { "9", "x", "q" }, new[] { "10", "x", "p" }, new[] { "10", "y", "r" } }, Rows(SYTATIADataTableTool.SortDataTable(numbers, "A")));
+            Assert.Equal(Rows(Table()), Rows(numbers));
             Assert.Null(SYTATIADataTableTool.SortDataTable(Table(), "B"));
         }
 
@@ -147,7 +147,7 @@ namespace ZaltaDor.Tests
             DataTable renamed = Table();
             renamed.Columns["C"].ColumnName = "D";
             Assert.False(SYTATIADataTableTool.CheckDataTableFieldMatch(Table(), renamed, out message));
-            Assert.Equal("項目名が一致しません。(CSV:ABC、マスタ定義:ABD)", message);
+            Assert.Equal("項目名が一致しません。(CSV:A,B,C、マスタ定義:A,B,D)", message);
             Assert.True(SYTATIADataTableTool.CheckDataTableFieldMatch(Table(), Table(), out message));
             Assert.Equal("", message);
         }
