@@ -62,7 +62,7 @@ namespace ZaltaDor
                 //ヘッダ行を読み込む
                 List<string> csvHeaders = new List<string>();
                 bool dataFirstLine = (autoHeader == true || dtHeader != null);  //先頭行がデータ行かどうか
-                if (autoHeader == false && dtHeader == null)
+                if (dataFirstLine == false)
                 {
                     foreach (string column in csvData[0])
                     {
