@@ -12,12 +12,12 @@ namespace ZaltaDor
         public static Icon GetEXEIcon(string exePath)
         {
             // SHGetFileInfo fills this struct; its marshalled size is passed as the buffer length.
-            NativeMethods.SHFILEINFO shFIleInfo = new NativeMethods.SHFILEINFO();
+            NativeMethods.SHFILEINFO shFileInfo = new NativeMethods.SHFILEINFO();
             // A zero return means the shell gave no icon, so the associated-icon path is used.
-            if (NativeMethods.SHGetFileInfo(exePath, 0, ref shFIleInfo, (uint)Marshal.SizeOf(shFIleInfo), NativeMethods.SHGFI_ICON) != IntPtr.Zero)
+            if (NativeMethods.SHGetFileInfo(exePath, 0, ref shFileInfo, (uint)Marshal.SizeOf(shFileInfo), NativeMethods.SHGFI_ICON) != IntPtr.Zero)
             {
 
-                return Icon.FromHandle(shFIleInfo.hIcon);
+                return Icon.FromHandle(shFileInfo.hIcon);
             }
             // Fallback when the shell lookup fails.
             return Icon.ExtractAssociatedIcon(exePath);
