@@ -111,7 +111,6 @@ namespace ZaltaDor
         {
             SmtpClient smtpClient = null;
             MailMessage mailMessage = null;
-            bool result = true;
 
             try
             {
@@ -175,7 +174,7 @@ namespace ZaltaDor
             }
 
             // Always true when it returns; failures surface only as exceptions.
-            return result;
+            return true;
         }
 
         /// <summary>
