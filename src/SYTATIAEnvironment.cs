@@ -136,7 +136,7 @@ namespace ZaltaDor
                 using (TimeoutWebClient wc = new TimeoutWebClient())
                 {
                     //送信情報の定義
-                    System.Collections.Specialized.NameValueCollection tr = new System.Collections.Specialized.NameValueCollection()
+                    System.Collections.Specialized.NameValueCollection postValues = new System.Collections.Specialized.NameValueCollection()
                     {
                                { "AUTH_KEY", authKey},                                                  //認証キー
                                { "APP_NAME", appName},                                                  //アプリケーション名
@@ -159,11 +159,11 @@ namespace ZaltaDor
 
                     if (exceptionMessage != "")
                     {
-                        tr.Add("EXCEPTION_MESSAGE", SYTATIAEncrypt.EncryptString(exceptionMessage));               //例外処理フォームで発生した例外内容
+                        postValues.Add("EXCEPTION_MESSAGE", SYTATIAEncrypt.EncryptString(exceptionMessage));               //例外処理フォームで発生した例外内容
                     }
 
                     //POST通信
-                    byte[] responseBytes = await wc.UploadValuesTaskAsync(RegistUrl, tr).ConfigureAwait(false);
+                    byte[] responseBytes = await wc.UploadValuesTaskAsync(RegistUrl, postValues).ConfigureAwait(false);
 
                     //レスポンス文字列
                     responseString = System.Text.Encoding.UTF8.GetString(responseBytes);
