@@ -173,8 +173,8 @@ namespace ZaltaDor
             List<List<string>> csvData = new List<List<string>>();
             List<string> line = new List<string>();
             int csvLength = csvText.Length;
-            int csvLinePosition = 0;
-            int nextLinePosition = 0;
+            int fieldPosition = 0;
+            int fieldEndPosition = 0;
             string field = "";
             char delimiter = ',';
             if (csv == false) { delimiter = '\t'; }
@@ -182,56 +182,56 @@ namespace ZaltaDor
             while (true)
             {
                 //空白を無視する
-                while (csvLinePosition < csvLength && (csvText[csvLinePosition] == ' ' || (csvText[csvLinePosition] == '\t' && csv == true)))
-                    csvLinePosition++;
+                while (fieldPosition < csvLength && (csvText[fieldPosition] == ' ' || (csvText[fieldPosition] == '\t' && csv == true)))
+                    fieldPosition++;
 
                 //次のフィールドを読み込む
-                if (csvLinePosition < csvLength && csvText[csvLinePosition] == '"')
+                if (fieldPosition < csvLength && csvText[fieldPosition] == '"')
                 {
                     //文字列が「"」で始まる場合
 
                     //最後の「"」を探す
-                    nextLinePosition = csvLinePosition;
+                    fieldEndPosition = fieldPosition;
                     while (true)
                     {
-                        nextLinePosition = csvText.IndexOf('"', nextLinePosition + 1);
+                        fieldEndPosition = csvText.IndexOf('"', fieldEndPosition + 1);
 
                         //"が見つかるはず(ここでは")
-                        if (nextLinePosition < 0)
+                        if (fieldEndPosition < 0)
                             throw new ApplicationException("\"が不正");
                         //「""」でない場合はループを抜ける
-                        if (nextLinePosition + 1 == csvLength || csvText[nextLinePosition + 1] != '"')
+                        if (fieldEndPosition + 1 == csvLength || csvText[fieldEndPosition + 1] != '"')
                             break;
 
                         //「２つの"」は「"」という1文字分(１回の繰り返し毎に更に１文字進む)
-                        nextLinePosition++;
+                        fieldEndPosition++;
                     }
 
-                    field = csvText.Substring(csvLinePosition, nextLinePosition - csvLinePosition + 1);
+                    field = csvText.Substring(fieldPosition, fieldEndPosition - fieldPosition + 1);
 
                     // 前後の「"」を削除して「""」を「"」にする
                     field = field.Substring(1, field.Length - 2).Replace("\"\"", "\"");
 
                     // 最後の「"」位置を調整
-                    nextLinePosition++;
+                    fieldEndPosition++;
 
                     // 「"」の後のカンマまで進める
-                    while (nextLinePosition < csvLength &&
-                           csvText[nextLinePosition] != delimiter && csvText[nextLinePosition] != '\n')
-                    { nextLinePosition++; }
+                    while (fieldEndPosition < csvLength &&
+                           csvText[fieldEndPosition] != delimiter && csvText[fieldEndPosition] != '\n')
+                    { fieldEndPosition++; }
                 }
                 else
                 {
                     // フィールドが「"」で始まらない場合
 
                     // 次の「,」を探す
-                    nextLinePosition = csvLinePosition;
-                    while (nextLinePosition < csvLength &&
-                           csvText[nextLinePosition] != delimiter && csvText[nextLinePosition] != '\n')
-                    { nextLinePosition++; }
+                    fieldEndPosition = fieldPosition;
+                    while (fieldEndPosition < csvLength &&
+                           csvText[fieldEndPosition] != delimiter && csvText[fieldEndPosition] != '\n')
+                    { fieldEndPosition++; }
 
                     //「,」までの文字列を返す
-                    field = csvText.Substring(csvLinePosition, nextLinePosition - csvLinePosition);
+                    field = csvText.Substring(fieldPosition, fieldEndPosition - fieldPosition);
 
                     // 行末の空白は消しておく(前の空白は弟子取りしている。Trim()だと前の空白も処理してしまうかも)
                     field = field.TrimEnd();
@@ -241,17 +241,17 @@ namespace ZaltaDor
                 line.Add(field);
 
                 // 行末
-                if (nextLinePosition >= csvLength || csvText[nextLinePosition] == '\n')
+                if (fieldEndPosition >= csvLength || csvText[fieldEndPosition] == '\n')
                 {
                     csvData.Add(line);
                     line = new List<string>();
 
                     //CSVデータの終了なら終了
-                    if (nextLinePosition >= csvLength)
+                    if (fieldEndPosition >= csvLength)
                         break;
                 }
 
-                csvLinePosition = nextLinePosition + 1;
+                fieldPosition = fieldEndPosition + 1;
 
             }
 
