@@ -163,7 +163,6 @@ namespace ZaltaDor
         /// <returns></returns>
         public static DataTable SortDataTable(DataTable dt, string fieldName)
         {
-            bool success = false;
             DataTable sorted = null;    //ソートした結果
 
             //数値型としてソートを試み、失敗したらnullを返す
@@ -173,8 +172,6 @@ namespace ZaltaDor
                 dt.DefaultView.Sort = "__DUMMY_DATA_TABLE_SORT_KEY________ ASC";
                 sorted = dt.DefaultView.ToTable();
                 sorted.Columns.Remove("__DUMMY_DATA_TABLE_SORT_KEY________");
-
-                success = true;
             }
             catch (FormatException)
             {
@@ -193,14 +190,7 @@ namespace ZaltaDor
                 { }
             }
 
-            if (success == false)
-            {
-                return null;
-            }
-            else
-            {
-                return sorted;
-            }
+            return sorted;
         }
 
 
